@@ -22,6 +22,49 @@ namespace EditLord
 {
     public partial class EditLordForm : Form
     {
+        public EditLordForm()
+        {
+            InitializeComponent();
+            foreach (Hero hero in Hero.AllAliveHeroes) listBox3.Items.Add(new HeroInfo(hero.Name.ToString(), hero));
+            foreach (CultureObject culture in MBObjectManager.Instance.GetObjectTypeList<CultureObject>())
+                comboBox5.Items.Add(new CultureInfo(culture.Name.ToString(), culture));
+        }
+
+        private void listBox3_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            var info = listBox3.SelectedItem as HeroInfo;
+            if (info == null) return;
+
+            // Loading the boxes raises their handlers, which write back the same values.
+            foc15.Value = info.hero.HeroDeveloper.GetFocus(DefaultSkills.Trade);
+            foc16.Value = info.hero.HeroDeveloper.GetFocus(DefaultSkills.Steward);
+            foc17.Value = info.hero.HeroDeveloper.GetFocus(DefaultSkills.Medicine);
+            foc18.Value = info.hero.HeroDeveloper.GetFocus(DefaultSkills.Engineering);
+            comboBox5.SelectedIndex = GetHeroCulture(info);
+            UpdatePerkBox();
+        }
+
+        // Entering a focus box lists that skill's perks.
+        private void foc15_Enter(object sender, EventArgs e)
+        {
+            UpdatePerkBox(DefaultSkills.Trade);
+        }
+
+        private void foc16_Enter(object sender, EventArgs e)
+        {
+            UpdatePerkBox(DefaultSkills.Steward);
+        }
+
+        private void foc17_Enter(object sender, EventArgs e)
+        {
+            UpdatePerkBox(DefaultSkills.Medicine);
+        }
+
+        private void foc18_Enter(object sender, EventArgs e)
+        {
+            UpdatePerkBox(DefaultSkills.Engineering);
+        }
+
         private void foc15_ValueChanged(object sender, EventArgs e)
         {
             var info = listBox3.SelectedItem as HeroInfo;
@@ -779,6 +822,31 @@ namespace EditLord
                 selectedHero.hero.AddDeathMark(null, KillCharacterAction.KillCharacterActionDetail.Lost);
                 comboBox4_SelectedIndexChanged(sender, e);
             }
+        }
+
+        private void UpdateCompanionList()
+        {
+            // The main hero comes first: the fallback to index 0 picks the main hero's party.
+            companionList.Items.Clear();
+            companionList.Items.Add(new HeroInfo(Hero.MainHero.Name.ToString(), Hero.MainHero));
+            foreach (Hero hero in Clan.PlayerClan.Companions) companionList.Items.Add(new HeroInfo(hero.Name.ToString(), hero));
+        }
+
+        private void UpdateRosterList(Hero hero)
+        {
+            _roasterList.Items.Clear();
+            foreach (TroopRosterElement troop in hero.PartyBelongedTo.Party.MemberRoster.GetTroopRoster())
+                _roasterList.Items.Add(new PartyTroopInfo(troop.Character.Name.ToString(), troop));
+        }
+
+        private void UpdateHeroInfo(HeroInfo info)
+        {
+            label62.Text = info.hero.Name + "'s party (click to pick another)";
+        }
+
+        private void XpTemizle()
+        {
+            Hero.MainHero.HeroDeveloper.TotalXp = 0;
         }
 
         protected override void Dispose(bool disposing)
