@@ -395,9 +395,9 @@ namespace EditLord
             int value = (int)Math.Round(selectedHero.hero.GetRelationWithPlayer());
 
             label57.Text = $"Relationship ({value})";
-            // The relation box holds an absolute value to set, not an offset. It starts at 0 for
-            // each hero.
-            numericUpDown39.Value = 0;
+            // The relation box holds an absolute value to set, not an offset. It starts at the
+            // hero's current relation, so picking a hero changes nothing.
+            numericUpDown39.Value = value;
             int gold = selectedHero.hero.Gold;
             denarForHero.Value = gold;
             // Age is rounded to whole years. Assigning it raises characterAge_ValueChanged, which
@@ -535,9 +535,9 @@ namespace EditLord
             // Released heroes leave the prisoner filter, so the list is rebuilt right after.
             selectedHero.hero.ChangeState(Hero.CharacterStates.Released);
             comboBox4_SelectedIndexChanged(sender, e);
-            if (listBox5.SelectedIndex - 1 == -1)
+            // An emptied list selects nothing; otherwise the last hero is selected.
+            if (listBox5.Items.Count == 0)
             {
-                listBox5.SetSelected(listBox5.Items.Count + 1, true);
                 return;
             }
             listBox5.SetSelected(listBox5.Items.Count - 1, true);
@@ -558,9 +558,9 @@ namespace EditLord
             CampaignEventDispatcher.Instance.OnHeroCreated(selectedHero.hero, false);
             UpdateCompanionList();
             comboBox4_SelectedIndexChanged(sender, e);
-            if (listBox5.SelectedIndex - 1 == -1)
+            // An emptied list selects nothing; otherwise the last hero is selected.
+            if (listBox5.Items.Count == 0)
             {
-                listBox5.SetSelected(listBox5.Items.Count + 1, true);
                 return;
             }
             listBox5.SetSelected(listBox5.Items.Count - 1, true);
