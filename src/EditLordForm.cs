@@ -844,6 +844,7 @@ namespace EditLord
             label62.Text = info.hero.Name + "'s party (click to pick another)";
         }
 
+        // Clears ("temizle") the main hero's XP.
         private void XpTemizle()
         {
             Hero.MainHero.HeroDeveloper.TotalXp = 0;
