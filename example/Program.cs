@@ -44,6 +44,8 @@ namespace Example
             return (MBSubModuleBase)Activator.CreateInstance(dll.GetType(subModule.Element("SubModuleClassType").Attribute("value").Value));
         }
 
+        private static readonly SkillObject[] Skills = { DefaultSkills.Trade, DefaultSkills.Steward, DefaultSkills.Medicine, DefaultSkills.Engineering };
+
         private static TextObject Text(string text) => new TextObject(text);
 
         private static Hero NewHero(string name, Clan clan, CultureObject culture, int gold, float age, int relation = 0)
@@ -64,8 +66,7 @@ namespace Example
             var empire = new CultureObject { Name = Text("Empire") };
             var north = new CultureObject { Name = Text("Northmen") };
             new CultureObject { Name = Text("Highlanders") };
-            SkillObject[] skills = { DefaultSkills.Trade, DefaultSkills.Steward, DefaultSkills.Medicine, DefaultSkills.Engineering };
-            foreach (SkillObject skill in skills)
+            foreach (SkillObject skill in Skills)
             {
                 var first = new PerkObject { Name = Text(skill.Name + " I"), Description = Text("First " + skill.Name + " perk"), Skill = skill };
                 var second = new PerkObject { Name = Text(skill.Name + " II"), Description = Text("Second " + skill.Name + " perk"), Skill = skill, AlternativePerk = first };
@@ -112,12 +113,12 @@ namespace Example
             new MobileParty(partyLeader) { Position2D = new Vec2(55, 45) }.Party.AddElementToMemberRoster(new CharacterObject { Name = Text("Raider") }, 20);
         }
 
-        private static string Perks(Hero hero) => string.Join(", ", PerkObject.All.Where(hero.GetPerkValue).Select(p => p.Name.ToString()));
+        public static string Perks(Hero hero) => string.Join(", ", PerkObject.All.Where(hero.GetPerkValue).Select(p => p.Name.ToString()));
 
         private static string Focus(Hero hero) =>
-            string.Join(" ", new[] { DefaultSkills.Trade, DefaultSkills.Steward, DefaultSkills.Medicine, DefaultSkills.Engineering }.Select(s => s.Name + " " + hero.HeroDeveloper.GetFocus(s)));
+            string.Join(" ", Skills.Select(s => s.Name + " " + hero.HeroDeveloper.GetFocus(s)));
 
-        private static string Troops(MobileParty party) =>
+        public static string Troops(MobileParty party) =>
             string.Join(", ", party.Party.MemberRoster.GetTroopRoster().Select(t => t.Character.Name + " " + t.Number));
 
         public static void PrintCampaign()

@@ -14,6 +14,8 @@ using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.Settlements;
 
+using static Example.Program;
+
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays a job on the example's campaign through the form's controls.
@@ -23,7 +25,7 @@ public class JobTests : IDisposable
 
     public JobTests()
     {
-        Example.Program.BuildCampaign();
+        BuildCampaign();
         form = new EditLordForm();
         form.Show();
     }
@@ -38,15 +40,10 @@ public class JobTests : IDisposable
 
     private static string[] Names(ListBox box) => box.Items.Cast<object>().Select(i => i.ToString()).ToArray();
 
-    private static string Troops(Hero hero) =>
-        string.Join(", ", hero.PartyBelongedTo.Party.MemberRoster.GetTroopRoster().Select(t => t.Character.Name + " " + t.Number));
-
-    private static string Perks(Hero hero) => string.Join(", ", PerkObject.All.Where(hero.GetPerkValue).Select(p => p.Name));
-
     [Fact]
     public void HotkeyOpensTheEditorOnlyInACampaign()
     {
-        var module = Example.Program.LoadModule();
+        var module = LoadModule();
         int opened = 0;
         using (var timer = new Timer { Interval = 50 })
         {
@@ -126,7 +123,7 @@ public class JobTests : IDisposable
         Pick(form.listBox3, "Egil");
         form.button11.PerformClick();
         Assert.Equal(Hero.CharacterStates.Released, Find("Egil").HeroState);
-        Assert.Equal("Recruit 10, Archer 5, Egil 1", Troops(Hero.MainHero));
+        Assert.Equal("Recruit 10, Archer 5, Egil 1", Troops(MobileParty.MainParty));
     }
 
     [Fact]
@@ -277,9 +274,9 @@ public class JobTests : IDisposable
         Assert.Contains("Bera", form.label62.Text);
         Pick(form._roasterList, "Scout");
         form.numericUpDown2.Value = 5;
-        Assert.Equal("Scout 5", Troops(Find("Bera")));
+        Assert.Equal("Scout 5", Troops(Find("Bera").PartyBelongedTo));
         form.numericUpDown2.Value = 1;
-        Assert.Equal("Scout 1", Troops(Find("Bera")));
+        Assert.Equal("Scout 1", Troops(Find("Bera").PartyBelongedTo));
     }
 
     [Fact]
