@@ -102,7 +102,7 @@ namespace Example
             withoutParty.CurrentSettlement = town;
             playerClan.Companions.AddRange(new[] { withParty, withoutParty });
 
-            Hero wanderer = NewHero("Dara", null, north, 50, 22);
+            Hero wanderer = NewHero("Dara", null, north, 50, 22.4f);
             wanderer.IsWanderer = true;
             wanderer.CurrentSettlement = town;
             NewHero("Egil", otherClan, north, 10, 35, -20).ChangeState(Hero.CharacterStates.Prisoner);

@@ -400,10 +400,12 @@ namespace EditLord
             numericUpDown39.Value = value;
             int gold = selectedHero.hero.Gold;
             denarForHero.Value = gold;
-            // Age is rounded to whole years. Assigning it raises characterAge_ValueChanged, which
-            // sets the birthday from that whole-year age.
+            // Age is shown rounded to whole years. characterAge_ValueChanged is detached while it
+            // is assigned, so picking a hero keeps the birthday.
             int age = (int)Math.Round(selectedHero.hero.Age);
+            characterAge.ValueChanged -= characterAge_ValueChanged;
             characterAge.Value = age;
+            characterAge.ValueChanged += characterAge_ValueChanged;
         }
 
         private int GetHeroCulture(HeroInfo info)
@@ -633,9 +635,11 @@ namespace EditLord
                 if (selectedPerk != null)
                 {
                     checkBox1.Visible = true;
-                    // Assigning Checked raises checkBox1_CheckedChanged whenever the state
-                    // actually changes.
+                    // Showing the perk's state is no user action, so checkBox1_CheckedChanged is
+                    // detached while Checked is assigned.
+                    checkBox1.CheckedChanged -= checkBox1_CheckedChanged;
                     checkBox1.Checked = selectedHero.hero.GetPerkValue(selectedPerk.perk);
+                    checkBox1.CheckedChanged += checkBox1_CheckedChanged;
                     toolTip1.SetToolTip(checkBox1, selectedPerk.perk.Description.ToString());
                     infoText.Text = selectedPerk.perk.Description.ToString();
                 }

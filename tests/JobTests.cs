@@ -89,7 +89,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void EnteringAFocusBoxListsItsPerksAndUntickingAddsTheAlternative()
+    public void EnteringAFocusBoxListsItsPerksWithoutGrantingAndUntickingAddsTheAlternative()
     {
         Pick(form.listBox3, "Bera");
         form.ActiveControl = form.foc16;
@@ -98,6 +98,9 @@ public class JobTests : IDisposable
         Assert.Equal("First Steward perk", form.toolTip1.GetToolTip(form.checkBox1));
         form.checkBox1.Checked = true;
         Assert.Equal("Steward I", Perks(Find("Bera")));
+        form.ActiveControl = form.foc15;
+        Assert.Equal("Steward I", Perks(Find("Bera")));
+        form.ActiveControl = form.foc16;
         form.checkBox1.Checked = false;
         Assert.Equal("Steward I, Steward II", Perks(Find("Bera")));
     }
