@@ -398,13 +398,11 @@ namespace EditLord
             // The relation box holds an absolute value to set, not an offset. It starts at the
             // hero's current relation, so picking a hero changes nothing.
             numericUpDown39.Value = value;
-            int gold = selectedHero.hero.Gold;
-            denarForHero.Value = gold;
+            denarForHero.Value = selectedHero.hero.Gold;
             // Age is shown rounded to whole years. characterAge_ValueChanged is detached while it
             // is assigned, so picking a hero keeps the birthday.
-            int age = (int)Math.Round(selectedHero.hero.Age);
             characterAge.ValueChanged -= characterAge_ValueChanged;
-            characterAge.Value = age;
+            characterAge.Value = (int)Math.Round(selectedHero.hero.Age);
             characterAge.ValueChanged += characterAge_ValueChanged;
         }
 
@@ -454,16 +452,14 @@ namespace EditLord
             {
                 // The main party is placed at the gate first and then told to enter, so it arrives
                 // at once.
-                var pos = selectedHero.hero.CurrentSettlement.GatePosition;
-                Hero.MainHero.PartyBelongedTo.Position2D = pos;
+                Hero.MainHero.PartyBelongedTo.Position2D = selectedHero.hero.CurrentSettlement.GatePosition;
                 Hero.MainHero.PartyBelongedTo.SetMoveGoToSettlement(selectedHero.hero.CurrentSettlement);
             }
             else
             {
                 // Without a settlement the main party is placed at the hero's map position and
                 // sent to engage the hero's party.
-                var pos = selectedHero.hero.GetPosition().AsVec2;
-                Hero.MainHero.PartyBelongedTo.Position2D = pos;
+                Hero.MainHero.PartyBelongedTo.Position2D = selectedHero.hero.GetPosition().AsVec2;
                 Hero.MainHero.PartyBelongedTo.SetMoveEngageParty(selectedHero.hero.PartyBelongedTo);
             }
         }
@@ -471,14 +467,12 @@ namespace EditLord
         private void UpdatePerkBox()
         {
             perkBox.Items.Clear();
-            HeroInfo selectedHero = listBox3.SelectedItem as HeroInfo;
 
             foreach (PerkObject perk in PerkObject.All)
             {
                 if (perk != null && perk.Name != null)
                 {
-                    PerkInfo info = new PerkInfo(perk.Name.ToString(), perk);
-                    perkBox.Items.Add(info);
+                    perkBox.Items.Add(new PerkInfo(perk.Name.ToString(), perk));
                 }
             }
         }
@@ -490,8 +484,7 @@ namespace EditLord
             {
                 if (perk == null || perk.Name == null|| perk.Skill != skill) continue;
 
-                PerkInfo info = new PerkInfo(perk.Name.ToString(), perk);
-                perkBox.Items.Add(info);
+                perkBox.Items.Add(new PerkInfo(perk.Name.ToString(), perk));
             }
             // Going through -1 makes SelectedIndexChanged fire even when index 0 was already
             // selected, so the perk checkbox refreshes for the new skill.
