@@ -18,12 +18,12 @@ using static Example.Program;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays a job on the example's campaign through the form's controls.
-public class JobTests : IDisposable
+// Each test uses the editor on the example's campaign through the form's controls.
+public class EditLordFormTests : IDisposable
 {
     private readonly EditLordForm form;
 
-    public JobTests()
+    public EditLordFormTests()
     {
         BuildCampaign();
         form = new EditLordForm();
